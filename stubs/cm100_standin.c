@@ -12,13 +12,17 @@
 #include <time.h>
 
 enum { ActiveBoardError = 2, BoardNumberError = 3, PortNumberError = 4, In186Mode = 20,
-       DpramOverRange = 25, NoDpramCmd = 26, ModeError = 27, CardTypeError = 36 };
+       SoftBufferIsEmpty = 21, TimeOut = 23, SetCyclicMsgFailure = 24, DpramOverRange = 25,
+       NoDpramCmd = 26, ModeError = 27, CardTypeError = 36 };
 enum { CM100, DNM100, CPM100 };
 
 #define NCARDS 4
 #define DPRAM_SIZE 2048
 #define CMD_ADDR 0x320
 #define CMD_MAX 31
+#define RX_MAX 256
+#define CYCLIC_MAX 16
+#define OVERRUN 0x20
 
 typedef void (*UserISR)(void);
 
@@ -26,27 +30,64 @@ typedef void (*UserISR)(void);
 static const uint8_t card_type[NCARDS] = { CM100, CM100, DNM100, CPM100 };
 
 typedef struct {
+    uint8_t mode, rtr, len, data[8];
+    uint32_t id, time;
+} Frame;
+
+typedef struct {
+    Frame f;
+    int used, enabled, limited;
+    uint32_t period, rest;
+    int64_t next;
+} Cyclic;
+
+typedef struct {
     int active, user_mode;
+    int64_t clock_base;   /* the card's clock: now_ms() - clock_base */
     uint8_t dpram[DPRAM_SIZE];
     int cmd_waiting;
     uint8_t cmd[CMD_MAX], cmd_len;
     UserISR isr;
     int intt_pending;
     uint8_t intt_raised, intt_type;
+    /* the CAN port */
+    uint32_t acc, mask;
+    uint8_t baud, bt0, bt1, on_bus, sys_msg, status, tx_timeout;
+    Frame rx[RX_MAX];
+    int rx_head, rx_count;
+    Cyclic cyc[CYCLIC_MAX];
 } Card;
 
 static Card cards[NCARDS];
 static pthread_mutex_t mx = PTHREAD_MUTEX_INITIALIZER;
-static pthread_cond_t wake;   /* the card thread: an interrupt is raised */
+static pthread_cond_t wake;      /* the card thread: an interrupt or a cyclic message is due */
+static pthread_cond_t arrived;   /* a frame has reached a receive buffer */
 static pthread_once_t once = PTHREAD_ONCE_INIT;
 
-/* The cards' own work, done apart from the caller: user interrupts. */
+static int64_t now_ms(void)
+{
+    struct timespec t;
+    clock_gettime(CLOCK_MONOTONIC, &t);
+    return t.tv_sec * 1000LL + t.tv_nsec / 1000000;
+}
+
+/* Waits on a condition, with the lock held, until the monotonic time `until` in ms. */
+static void wait_until(pthread_cond_t *cond, int64_t until)
+{
+    struct timespec t = { until / 1000, until % 1000 * 1000000 };
+    pthread_cond_timedwait(cond, &mx, &t);
+}
+
+static void transmit(Card *sender, const Frame *f);
+
+/* The cards' own work, done apart from the caller: user interrupts and cyclic messages. */
 static void *card_thread(void *arg)
 {
     (void)arg;
     pthread_mutex_lock(&mx);
     for (;;) {
-        int i, called = 0;
+        int i, h, called = 0;
+        int64_t now = now_ms(), next = -1;
         for (i = 0; i < NCARDS && !called; i++) {
             Card *c = &cards[i];
             if (!c->active || !c->intt_pending)
@@ -61,8 +102,26 @@ static void *card_thread(void *arg)
                 called = 1;
             }
         }
-        if (!called)
+        for (i = 0; i < NCARDS && !called; i++)
+            for (h = 0; h < CYCLIC_MAX; h++) {
+                Cyclic *s = &cards[i].cyc[h];
+                if (!cards[i].active || !s->enabled)
+                    continue;
+                if (s->next <= now) {
+                    transmit(&cards[i], &s->f);
+                    s->next += s->period;
+                    if (s->limited && --s->rest == 0)
+                        s->enabled = 0;
+                }
+                if (s->enabled && (next < 0 || s->next < next))
+                    next = s->next;
+            }
+        if (called)
+            continue;
+        if (next < 0)
             pthread_cond_wait(&wake, &mx);
+        else
+            wait_until(&wake, next);
     }
     return NULL;
 }
@@ -74,6 +133,7 @@ static void start(void)
     pthread_condattr_init(&a);
     pthread_condattr_setclock(&a, CLOCK_MONOTONIC);
     pthread_cond_init(&wake, &a);
+    pthread_cond_init(&arrived, &a);
     pthread_create(&t, NULL, card_thread, NULL);
     pthread_detach(t);
 }
@@ -169,6 +229,7 @@ short CM100_ActiveBoard(uint8_t b)
     else {
         memset(&cards[b], 0, sizeof cards[b]);
         cards[b].active = cards[b].user_mode = 1;
+        cards[b].clock_base = now_ms();
     }
     pthread_mutex_unlock(&mx);
     return err;
@@ -185,19 +246,96 @@ short CM100_BoardIsActive(uint8_t b)
     return on;
 }
 
-/* ---- J3-J7 the CAN port: checks only ---- */
+/* ---- J3-J7 the CAN port ---- */
 
-short CM100_Reset(uint8_t b, uint8_t p) { BEGIN(b, p, 0) END }
-short CM100_Init(uint8_t b, uint8_t p) { BEGIN(b, p, 1) END }
-short CM100_HardwareReset(uint8_t b, uint8_t p) { BEGIN(b, p, 1) END }
-short CM100_AdjustDateTime(uint8_t b) { BEGIN(b, 0, 1) END }
-short CM100_Status(uint8_t b, uint8_t p, uint8_t *st) { BEGIN(b, p, 1) *st = 0; END }
+static uint32_t clock_of(const Card *c) { return (uint32_t)(now_ms() - c->clock_base); }
+
+/* The acceptance filter: the ID stands in AccCode bits 21-31 (11-bit) or 3-31 (29-bit);
+   a mask bit of 1 is "don't care". */
+static int accepts(const Card *r, const Frame *f)
+{
+    uint32_t bits = f->mode ? f->id << 3 : f->id << 21;
+    uint32_t used = f->mode ? 0xFFFFFFF8u : 0xFFE00000u;
+    return ((bits ^ r->acc) & ~r->mask & used) == 0;
+}
+
+/* Puts a frame on the bus, with the lock held: it reaches every other active port on the bus with
+   the sender's baud rate and bus timing whose filter passes it. Nobody reached: a time-out. */
+static void transmit(Card *sender, const Frame *f)
+{
+    int i, reached = 0;
+    for (i = 0; i < NCARDS && sender->on_bus; i++) {
+        Card *r = &cards[i];
+        if (r == sender || !r->active || !r->on_bus || r->baud != sender->baud
+            || r->bt0 != sender->bt0 || r->bt1 != sender->bt1 || !accepts(r, f))
+            continue;
+        reached = 1;
+        if (r->rx_count == RX_MAX)
+            r->status |= OVERRUN;
+        else {
+            Frame *d = &r->rx[(r->rx_head + r->rx_count++) % RX_MAX];
+            *d = *f;
+            d->time = clock_of(r);
+        }
+    }
+    sender->tx_timeout = !reached;
+    if (reached)
+        pthread_cond_broadcast(&arrived);
+}
+
+static Frame frame(uint8_t mode, uint32_t id, uint8_t rtr, uint8_t len, const uint8_t *data)
+{
+    Frame f = { mode, rtr, len > 8 ? 8 : len, { 0 }, id, 0 };
+    if (!rtr && data)
+        memcpy(f.data, data, f.len);
+    return f;
+}
+
+/* Empties the soft buffers and clears the status. */
+static void reset_port(Card *c)
+{
+    c->rx_count = 0;
+    c->status = c->tx_timeout = 0;
+}
+
+short CM100_Reset(uint8_t b, uint8_t p) { BEGIN(b, p, 0) reset_port(c); END }
+short CM100_Init(uint8_t b, uint8_t p) { BEGIN(b, p, 1) reset_port(c); END }
+
+short CM100_HardwareReset(uint8_t b, uint8_t p)
+{
+    BEGIN(b, p, 1)
+    reset_port(c);
+    c->acc = c->mask = 0;
+    c->baud = c->bt0 = c->bt1 = c->on_bus = 0;
+    END
+}
+
+/* Sets the card's clock to the PC's local time of day. */
+short CM100_AdjustDateTime(uint8_t b)
+{
+    BEGIN(b, 0, 1)
+    struct timespec t;
+    struct tm lt;
+    clock_gettime(CLOCK_REALTIME, &t);
+    localtime_r(&t.tv_sec, &lt);
+    c->clock_base = now_ms() - (((lt.tm_hour * 60 + lt.tm_min) * 60 + lt.tm_sec) * 1000LL
+                                + t.tv_nsec / 1000000);
+    END
+}
+
+short CM100_Status(uint8_t b, uint8_t p, uint8_t *st) { BEGIN(b, p, 1) *st = c->status; END }
 
 short CM100_SJA1000Config(uint8_t b, uint8_t p, uint32_t acc, uint32_t mask, uint8_t baud,
                           uint8_t bt0, uint8_t bt1)
 {
-    (void)acc; (void)mask; (void)baud; (void)bt0; (void)bt1;
-    BEGIN(b, p, 1) END
+    BEGIN(b, p, 1)
+    c->acc = acc;
+    c->mask = mask;
+    c->baud = baud;
+    c->bt0 = bt0;
+    c->bt1 = bt1;
+    reset_port(c);
+    END
 }
 
 short CM100_ConfigWithoutStruct(uint8_t b, uint8_t p, uint32_t acc, uint32_t mask, uint8_t baud,
@@ -206,58 +344,127 @@ short CM100_ConfigWithoutStruct(uint8_t b, uint8_t p, uint32_t acc, uint32_t mas
     return CM100_SJA1000Config(b, p, acc, mask, baud, bt0, bt1);
 }
 
-short CM100_EnableSJA1000(uint8_t b, uint8_t p) { BEGIN(b, p, 1) END }
-short CM100_DisableSJA1000(uint8_t b, uint8_t p) { BEGIN(b, p, 1) END }
-short CM100_SetSystemMsg(uint8_t b, uint8_t p, uint8_t mode) { (void)mode; BEGIN(b, p, 1) END }
+short CM100_EnableSJA1000(uint8_t b, uint8_t p) { BEGIN(b, p, 1) c->on_bus = 1; END }
+short CM100_DisableSJA1000(uint8_t b, uint8_t p) { BEGIN(b, p, 1) c->on_bus = 0; END }
+short CM100_SetSystemMsg(uint8_t b, uint8_t p, uint8_t mode) { BEGIN(b, p, 1) c->sys_msg = mode; END }
 
 short CM100_SendWithoutStruct(uint8_t b, uint8_t p, uint8_t mode, uint32_t id, uint8_t rtr,
                               uint8_t len, const uint8_t *data)
 {
-    (void)mode; (void)id; (void)rtr; (void)len; (void)data;
-    BEGIN(b, p, 1) END
+    BEGIN(b, p, 1)
+    Frame f = frame(mode, id, rtr, len, data);
+    transmit(c, &f);
+    END
 }
 
-short CM100_RxMsgCount(uint8_t b, uint8_t p) { BEGIN(b, p, 1) END }
+short CM100_RxMsgCount(uint8_t b, uint8_t p) { BEGIN(b, p, 1) err = (short)c->rx_count; END }
+
+/* Takes the oldest frame of the receive buffer, with the lock held. */
+static short take(Card *c, uint8_t *mode, uint32_t *id, uint8_t *rtr, uint8_t *len,
+                  uint8_t *data, uint32_t *upper, uint32_t *lower)
+{
+    const Frame *f = &c->rx[c->rx_head];
+    if (!c->rx_count)
+        return SoftBufferIsEmpty;
+    c->rx_head = (c->rx_head + 1) % RX_MAX;
+    c->rx_count--;
+    *mode = f->mode;
+    *id = f->id;
+    *rtr = f->rtr;
+    *len = f->len;
+    if (data)
+        memcpy(data, f->data, f->len);
+    *upper = f->time;
+    *lower = 0;
+    return 0;
+}
 
 short CM100_ReceiveWithoutStruct(uint8_t b, uint8_t p, uint8_t *mode, uint32_t *id, uint8_t *rtr,
                                  uint8_t *len, uint8_t *data, uint32_t *upper, uint32_t *lower)
 {
-    (void)mode; (void)id; (void)rtr; (void)len; (void)data; (void)upper; (void)lower;
-    BEGIN(b, p, 1) END
+    BEGIN(b, p, 1) err = take(c, mode, id, rtr, len, data, upper, lower); END
 }
 
+/* Waits up to timeout ms until cnt frames wait, then takes the oldest. */
 short CM100_ReceiveMultiMsgWithoutStruct(uint8_t b, uint8_t p, uint32_t cnt, uint16_t timeout,
                                          uint8_t *mode, uint32_t *id, uint8_t *rtr, uint8_t *len,
                                          uint8_t *data, uint32_t *upper, uint32_t *lower)
 {
-    (void)cnt; (void)timeout;
-    return CM100_ReceiveWithoutStruct(b, p, mode, id, rtr, len, data, upper, lower);
+    BEGIN(b, p, 1)
+    int64_t until = now_ms() + timeout;
+    while ((uint32_t)c->rx_count < cnt && now_ms() < until)
+        wait_until(&arrived, until);
+    err = (uint32_t)c->rx_count < cnt ? TimeOut : take(c, mode, id, rtr, len, data, upper, lower);
+    END
 }
 
-short CM100_IsTxTimeout(uint8_t b, uint8_t p, uint8_t *st) { BEGIN(b, p, 1) *st = 0; END }
+short CM100_IsTxTimeout(uint8_t b, uint8_t p, uint8_t *st)
+{
+    BEGIN(b, p, 1)
+    *st = c->tx_timeout;
+    if (c->tx_timeout)
+        err = TimeOut;
+    END
+}
 
-short CM100_ClearSoftBuffer(uint8_t b, uint8_t p) { BEGIN(b, p, 1) END }
-short CM100_ClearRxSoftBuffer(uint8_t b, uint8_t p) { BEGIN(b, p, 1) END }
+/* The stand-in sends at once, so the transmit soft buffer is always empty. */
+short CM100_ClearSoftBuffer(uint8_t b, uint8_t p) { BEGIN(b, p, 1) c->rx_count = 0; END }
+short CM100_ClearRxSoftBuffer(uint8_t b, uint8_t p) { BEGIN(b, p, 1) c->rx_count = 0; END }
 short CM100_ClearTxSoftBuffer(uint8_t b, uint8_t p) { BEGIN(b, p, 1) END }
-short CM100_ClearBufferStatus(uint8_t b, uint8_t p) { BEGIN(b, p, 1) END }
-short CM100_ClearDataOverrun(uint8_t b, uint8_t p) { BEGIN(b, p, 1) END }
+short CM100_ClearBufferStatus(uint8_t b, uint8_t p) { BEGIN(b, p, 1) c->status &= ~OVERRUN; END }
+short CM100_ClearDataOverrun(uint8_t b, uint8_t p) { BEGIN(b, p, 1) c->status &= ~OVERRUN; END }
 
 short CM100_AddCyclicTxMsg(uint8_t b, uint8_t p, uint8_t mode, uint32_t id, uint8_t rtr,
                            uint8_t len, const uint8_t *data, uint32_t period, uint32_t times,
                            uint8_t *handle)
 {
-    (void)mode; (void)id; (void)rtr; (void)len; (void)data; (void)period; (void)times;
-    BEGIN(b, p, 1) *handle = 0; END
+    BEGIN(b, p, 1)
+    uint8_t h = 0;
+    while (h < CYCLIC_MAX && c->cyc[h].used)
+        h++;
+    if (period < 1 || period > 65535 || h == CYCLIC_MAX)
+        err = SetCyclicMsgFailure;
+    else {
+        Cyclic *s = &c->cyc[h];
+        memset(s, 0, sizeof *s);
+        s->used = 1;
+        s->f = frame(mode, id, rtr, len, data);
+        s->period = period;
+        s->limited = times != 0;
+        s->rest = times;
+        *handle = h;
+    }
+    END
 }
 
-short CM100_DeleteCyclicTxMsg(uint8_t b, uint8_t p, uint8_t h) { (void)h; BEGIN(b, p, 1) END }
-short CM100_EnableCyclicTxMsg(uint8_t b, uint8_t p, uint8_t h) { (void)h; BEGIN(b, p, 1) END }
-short CM100_DisableCyclicTxMsg(uint8_t b, uint8_t p, uint8_t h) { (void)h; BEGIN(b, p, 1) END }
+enum { CYC_ENABLE, CYC_DISABLE, CYC_DELETE, CYC_REST };
+
+static short cyclic(uint8_t b, uint8_t p, uint8_t h, int op, uint32_t *rest)
+{
+    BEGIN(b, p, 1)
+    Cyclic *s = h < CYCLIC_MAX && c->cyc[h].used ? &c->cyc[h] : NULL;
+    if (!s)
+        err = SetCyclicMsgFailure;
+    else if (op == CYC_ENABLE) {
+        s->enabled = !s->limited || s->rest;
+        s->next = now_ms() + s->period;
+        pthread_cond_signal(&wake);
+    } else if (op == CYC_DISABLE)
+        s->enabled = 0;
+    else if (op == CYC_DELETE)
+        s->used = s->enabled = 0;
+    else
+        *rest = s->rest;
+    END
+}
+
+short CM100_EnableCyclicTxMsg(uint8_t b, uint8_t p, uint8_t h) { return cyclic(b, p, h, CYC_ENABLE, NULL); }
+short CM100_DisableCyclicTxMsg(uint8_t b, uint8_t p, uint8_t h) { return cyclic(b, p, h, CYC_DISABLE, NULL); }
+short CM100_DeleteCyclicTxMsg(uint8_t b, uint8_t p, uint8_t h) { return cyclic(b, p, h, CYC_DELETE, NULL); }
 
 short CM100_CheckCyclicTxRestMsg(uint8_t b, uint8_t p, uint8_t h, uint32_t *rest)
 {
-    (void)h;
-    BEGIN(b, p, 1) *rest = 0; END
+    return cyclic(b, p, h, CYC_REST, rest);
 }
 
 /* ---- J8 DPRAM access ---- */

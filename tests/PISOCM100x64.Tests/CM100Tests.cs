@@ -6,6 +6,7 @@ using CM100 = PISOCM100_Net.CM100;
 using CM100 = PISOCM100_x64.CM100;
 #endif
 using System;
+using System.Diagnostics;
 using System.Threading;
 using Xunit;
 
@@ -34,6 +35,50 @@ public class CM100Tests : IDisposable
         uint vid, did, svid, sdid, saux, irq;
         Assert.Equal(0, CM100.CM100_GetBoardInf(b, out vid, out did, out svid, out sdid, out saux, out irq));
         return new[] { vid, did, svid, sdid, saux, irq };
+    }
+
+    // Both CM100 boards on the bus at one baud rate, accepting every frame.
+    private static void Bus()
+    {
+        Open(0, 1);
+        foreach (byte b in new byte[] { 0, 1 })
+        {
+            Assert.Equal(0, CM100.CM100_ConfigWithoutStruct(b, 0, 0, 0xFFFFFFFF, 2, 0, 0));
+            Assert.Equal(0, CM100.CM100_EnableSJA1000(b, 0));
+        }
+    }
+
+    private static void Send(byte b, byte mode, uint id, params byte[] data)
+    {
+        Assert.Equal(0, CM100.CM100_SendWithoutStruct(b, 0, mode, id, 0, (byte)data.Length, data));
+    }
+
+    private static (byte Mode, uint Id, byte Rtr, byte[] Data, uint Time) Receive(byte b)
+    {
+        byte mode, rtr, len;
+        uint id, upper, lower;
+        var data = new byte[8];
+        Assert.Equal(0, CM100.CM100_ReceiveWithoutStruct(b, 0, out mode, out id, out rtr, out len, data, out upper, out lower));
+        Assert.Equal(0u, lower);
+        return (mode, id, rtr, data[..len], upper);
+    }
+
+    // Sends from board 0 and tells whether board 1 got it and board 0's time-out flag.
+    private static (bool Received, byte TimeoutStatus, short TimeoutResult) Try(byte mode, uint id)
+    {
+        byte status;
+        CM100.CM100_ClearRxSoftBuffer(1, 0);
+        Send(0, mode, id, 1);
+        short result = CM100.CM100_IsTxTimeout(0, 0, out status);
+        return (CM100.CM100_RxMsgCount(1, 0) == 1, status, result);
+    }
+
+    private static void WaitFor(Func<bool> done)
+    {
+        var until = DateTime.UtcNow.AddSeconds(3);
+        while (!done() && DateTime.UtcNow < until)
+            Thread.Sleep(5);
+        Assert.True(done());
     }
 
     // ---- the jobs ----
@@ -159,6 +204,134 @@ public class CM100Tests : IDisposable
         Assert.Equal(1, mode);
     }
 
+    [Fact]
+    public void BoardControl_ResetsEmptyTheBuffer_ClockFollowsThePc_HardwareResetNeedsNewConfig()
+    {
+        Bus();
+        byte status;
+        Send(0, 0, 0x101, 1);
+        Send(0, 0, 0x102, 2);
+        Assert.Equal(0, CM100.CM100_Reset(1, 0));
+        Assert.Equal(0, CM100.CM100_RxMsgCount(1, 0));
+        Send(0, 0, 0x103, 3);
+        Assert.Equal(0, CM100.CM100_Init(1, 0));
+        Assert.Equal(0, CM100.CM100_RxMsgCount(1, 0));
+        Assert.Equal(0, CM100.CM100_AdjustDateTime(1));
+        Send(0, 0, 0x104, 4);
+        double now = DateTime.Now.TimeOfDay.TotalMilliseconds;
+        Assert.InRange(Receive(1).Time, now - 2000, now + 2000);
+        Assert.Equal(0, CM100.CM100_Status(1, 0, out status));
+        Assert.Equal(0, status);
+        Assert.Equal(0, CM100.CM100_HardwareReset(1, 0));
+        Assert.Equal(0, CM100.CM100_ConfigWithoutStruct(1, 0, 0, 0xFFFFFFFF, 2, 0, 0));
+        Assert.Equal(0, CM100.CM100_EnableSJA1000(1, 0));
+        Send(0, 0, 0x105, 5);
+        Assert.Equal(0x105u, Receive(1).Id);
+    }
+
+    [Fact]
+    public void CanConfiguration_BothConfigCalls_OnAndOffTheBus()
+    {
+        Open(0, 1);
+        Assert.Equal(0, CM100.CM100_SJA1000Config(0, 0, 0, 0xFFFFFFFF, 4, 0x00, 0x1C));
+        Assert.Equal(0, CM100.CM100_ConfigWithoutStruct(1, 0, 0, 0xFFFFFFFF, 4, 0x00, 0x1C));
+        Assert.Equal(0, CM100.CM100_EnableSJA1000(0, 0));
+        Assert.Equal(0, CM100.CM100_EnableSJA1000(1, 0));
+        Assert.Equal(0, CM100.CM100_SetSystemMsg(0, 0, 1));
+        Assert.Equal((true, (byte)0, (short)0), Try(0, 0x321));
+        Assert.Equal((true, (byte)0, (short)0), Try(1, 0x12345));
+        Assert.Equal(0, CM100.CM100_DisableSJA1000(0, 0));
+        Assert.Equal((false, (byte)1, (short)23), Try(0, 0x321));
+    }
+
+    [Fact]
+    public void SendAndReceive_11And29BitDataAndRemoteFrames_WaitingForMore()
+    {
+        var clock = Stopwatch.StartNew();
+        Bus();
+        byte status, mode, rtr, len;
+        uint id, upper, lower;
+        var data = new byte[8];
+        Send(0, 0, 0x123, 1, 2, 3);
+        Send(0, 1, 0x1ABCDEF0, 1, 2, 3, 4, 5, 6, 7, 8);
+        Assert.Equal(0, CM100.CM100_SendWithoutStruct(0, 0, 0, 0x7FF, 1, 0, new byte[8]));
+        Assert.Equal(0, CM100.CM100_IsTxTimeout(0, 0, out status));
+        Assert.Equal(0, status);
+        Assert.Equal(3, CM100.CM100_RxMsgCount(1, 0));
+
+        var first = Receive(1);
+        Assert.Equal(0, first.Mode);
+        Assert.Equal(0x123u, first.Id);
+        Assert.Equal(0, first.Rtr);
+        Assert.Equal(new byte[] { 1, 2, 3 }, first.Data);
+        Assert.InRange(first.Time, 0u, (uint)clock.ElapsedMilliseconds + 1);
+        var second = Receive(1);
+        Assert.Equal(1, second.Mode);
+        Assert.Equal(0x1ABCDEF0u, second.Id);
+        Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, second.Data);
+        Assert.InRange(second.Time, first.Time, (uint)clock.ElapsedMilliseconds + 1);
+        Assert.Equal(0, CM100.CM100_ReceiveMultiMsgWithoutStruct(1, 0, 1, 100, out mode, out id, out rtr, out len, data, out upper, out lower));
+        Assert.Equal((0, 0x7FFu, 1, 0), (mode, id, rtr, len));
+
+        var later = new Thread(() => { Thread.Sleep(30); CM100.CM100_SendWithoutStruct(0, 0, 0, 0x55, 0, 0, new byte[8]); });
+        later.Start();
+        Assert.Equal(0, CM100.CM100_ReceiveMultiMsgWithoutStruct(1, 0, 1, 2000, out mode, out id, out rtr, out len, data, out upper, out lower));
+        Assert.Equal(0x55u, id);
+        later.Join();
+    }
+
+    [Fact]
+    public void SoftBuffers_ClearCallsEmptyTheReceiveBuffer()
+    {
+        Bus();
+        Send(0, 0, 1, 1);
+        Send(0, 0, 2, 2);
+        Assert.Equal(0, CM100.CM100_ClearRxSoftBuffer(1, 0));
+        Assert.Equal(0, CM100.CM100_RxMsgCount(1, 0));
+        Send(0, 0, 3, 3);
+        Assert.Equal(0, CM100.CM100_ClearSoftBuffer(1, 0));
+        Assert.Equal(0, CM100.CM100_RxMsgCount(1, 0));
+        Assert.Equal(0, CM100.CM100_ClearTxSoftBuffer(0, 0));
+        Send(0, 0, 4, 4);
+        Assert.Equal(4u, Receive(1).Id);
+    }
+
+    [Fact]
+    public void CyclicTransmission_SendsEveryPeriod_LimitedAndEndless()
+    {
+        Bus();
+        byte endless, twice;
+        uint rest;
+        Assert.Equal(0, CM100.CM100_AddCyclicTxMsg(0, 0, 0, 0x201, 0, 2, new byte[] { 7, 8 }, 10, 0, out endless));
+        Assert.Equal(0, CM100.CM100_AddCyclicTxMsg(0, 0, 1, 0x1F000001, 0, 1, new byte[] { 9 }, 10, 2, out twice));
+        Assert.NotEqual(endless, twice);
+        Assert.Equal(0, CM100.CM100_CheckCyclicTxRestMsg(0, 0, twice, out rest));
+        Assert.Equal(2u, rest);
+        Assert.Equal(0, CM100.CM100_EnableCyclicTxMsg(0, 0, endless));
+        Assert.Equal(0, CM100.CM100_EnableCyclicTxMsg(0, 0, twice));
+        WaitFor(() => CM100.CM100_CheckCyclicTxRestMsg(0, 0, twice, out rest) == 0 && rest == 0
+                      && CM100.CM100_RxMsgCount(1, 0) >= 5);
+        Assert.Equal(0, CM100.CM100_DisableCyclicTxMsg(0, 0, endless));
+        short count = CM100.CM100_RxMsgCount(1, 0);
+        Thread.Sleep(40);
+        Assert.Equal(count, CM100.CM100_RxMsgCount(1, 0));
+        Assert.Equal(0, CM100.CM100_CheckCyclicTxRestMsg(0, 0, endless, out rest));
+        Assert.Equal(0u, rest);
+
+        int limited = 0;
+        while (CM100.CM100_RxMsgCount(1, 0) > 0)
+        {
+            var f = Receive(1);
+            if (f.Mode == 1)
+                limited++;
+            else
+                Assert.Equal(new byte[] { 7, 8 }, f.Data);
+        }
+        Assert.Equal(2, limited);
+        Assert.Equal(0, CM100.CM100_DeleteCyclicTxMsg(0, 0, endless));
+        Assert.Equal(0, CM100.CM100_DeleteCyclicTxMsg(0, 0, twice));
+    }
+
     // ---- the rules the jobs rest on ----
 
     [Fact]
@@ -230,5 +403,89 @@ public class CM100Tests : IDisposable
         Assert.Equal(7, b);
         Assert.Equal(0, CM100.CM100_RunUserProgram(0, 0));
         Assert.Equal(0, CM100.CM100_SendCmd(0, 0, new byte[] { 1 }, 1));
+    }
+
+    [Fact]
+    public void AcceptanceFilter_PassesMatchingIdsOnly_11And29Bit()
+    {
+        Bus();
+        Assert.Equal(0, CM100.CM100_ConfigWithoutStruct(1, 0, 0x123u << 21, 0x001FFFFF, 2, 0, 0));
+        Assert.True(Try(0, 0x123).Received);
+        Assert.False(Try(0, 0x124).Received);
+        Assert.Equal(0, CM100.CM100_ConfigWithoutStruct(1, 0, 0x1ABCDEF0u << 3, 0x00000017, 2, 0, 0));
+        Assert.True(Try(1, 0x1ABCDEF0).Received);
+        Assert.True(Try(1, 0x1ABCDEF2).Received);
+        Assert.False(Try(1, 0x1ABCDEF1).Received);
+    }
+
+    [Fact]
+    public void NoReceiver_OtherBaudRate_OffTheBus_AfterHardwareReset_TimesOut()
+    {
+        var unanswered = (false, (byte)1, (short)23);
+        Bus();
+        Assert.Equal(0, CM100.CM100_ConfigWithoutStruct(1, 0, 0, 0xFFFFFFFF, 3, 0, 0));
+        Assert.Equal(unanswered, Try(0, 0x10));
+        Assert.Equal(0, CM100.CM100_ConfigWithoutStruct(1, 0, 0, 0xFFFFFFFF, 2, 0, 0));
+        Assert.Equal((true, (byte)0, (short)0), Try(0, 0x10));
+        Assert.Equal(0, CM100.CM100_DisableSJA1000(1, 0));
+        Assert.Equal(unanswered, Try(0, 0x10));
+        Assert.Equal(0, CM100.CM100_HardwareReset(1, 0));
+        Assert.Equal(0, CM100.CM100_EnableSJA1000(1, 0));
+        Assert.Equal(unanswered, Try(0, 0x10));
+    }
+
+    [Fact]
+    public void ReceiveErrors_EmptyBuffer_WaitTimesOut()
+    {
+        Bus();
+        byte mode, rtr, len;
+        uint id, upper, lower;
+        var data = new byte[8];
+        Assert.Equal(21, CM100.CM100_ReceiveWithoutStruct(1, 0, out mode, out id, out rtr, out len, data, out upper, out lower));
+        Send(0, 0, 0x10, 1);
+        var clock = Stopwatch.StartNew();
+        Assert.Equal(23, CM100.CM100_ReceiveMultiMsgWithoutStruct(1, 0, 2, 30, out mode, out id, out rtr, out len, data, out upper, out lower));
+        Assert.InRange(clock.ElapsedMilliseconds, 25, 2000);
+        Assert.Equal(1, CM100.CM100_RxMsgCount(1, 0));
+    }
+
+    [Fact]
+    public void Overrun_FullBufferLosesNewFrames_SetsBit5_UntilCleared()
+    {
+        Bus();
+        byte status;
+        for (uint id = 0; id <= 256; id++)
+            Send(0, 0, id, 1);
+        Assert.Equal(256, CM100.CM100_RxMsgCount(1, 0));
+        Assert.Equal(0, CM100.CM100_Status(1, 0, out status));
+        Assert.Equal(0x20, status & 0x20);
+        Assert.Equal(0, CM100.CM100_ClearDataOverrun(1, 0));
+        Assert.Equal(0, CM100.CM100_Status(1, 0, out status));
+        Assert.Equal(0, status);
+        Send(0, 0, 0x400, 1);
+        Assert.Equal(0, CM100.CM100_Status(1, 0, out status));
+        Assert.Equal(0x20, status & 0x20);
+        Assert.Equal(0, CM100.CM100_ClearBufferStatus(1, 0));
+        Assert.Equal(0, CM100.CM100_Status(1, 0, out status));
+        Assert.Equal(0, status);
+        Assert.Equal(0u, Receive(1).Id);
+    }
+
+    [Fact]
+    public void CyclicErrors_BadPeriod_UnknownOrDeletedHandle()
+    {
+        Bus();
+        byte h;
+        uint rest;
+        var data = new byte[8];
+        Assert.Equal(24, CM100.CM100_AddCyclicTxMsg(0, 0, 0, 1, 0, 1, data, 0, 0, out h));
+        Assert.Equal(24, CM100.CM100_AddCyclicTxMsg(0, 0, 0, 1, 0, 1, data, 65536, 0, out h));
+        Assert.Equal(0, CM100.CM100_AddCyclicTxMsg(0, 0, 0, 1, 0, 1, data, 65535, 1, out h));
+        Assert.Equal(0, CM100.CM100_DeleteCyclicTxMsg(0, 0, h));
+        Assert.Equal(24, CM100.CM100_EnableCyclicTxMsg(0, 0, h));
+        Assert.Equal(24, CM100.CM100_DisableCyclicTxMsg(0, 0, h));
+        Assert.Equal(24, CM100.CM100_CheckCyclicTxRestMsg(0, 0, h, out rest));
+        Assert.Equal(24, CM100.CM100_DeleteCyclicTxMsg(0, 0, h));
+        Assert.Equal(24, CM100.CM100_EnableCyclicTxMsg(0, 0, 200));
     }
 }
