@@ -46,7 +46,7 @@ typedef struct {
     int64_t clock_base;   /* the card's clock: now_ms() - clock_base */
     uint8_t dpram[DPRAM_SIZE];
     int cmd_waiting;
-    uint8_t cmd[CMD_MAX], cmd_len;
+    uint8_t cmd_len;   /* the command waiting at CMD_ADDR */
     UserISR isr;
     int intt_pending;
     uint8_t intt_raised, intt_type;
@@ -554,10 +554,8 @@ short CM100_SendCmd(uint8_t b, uint8_t p, const uint8_t *src, uint16_t n)
     BEGIN(b, p, 1)
     if (n > CMD_MAX)
         err = DpramOverRange;
-    else if (n) {
+    else if (n)
         memcpy(c->dpram + CMD_ADDR, src, n);
-        memcpy(c->cmd, src, n);
-    }
     if (!err) {
         c->cmd_len = (uint8_t)n;
         c->cmd_waiting = 1;
@@ -571,7 +569,7 @@ short CM100_ReceiveCmd(uint8_t b, uint8_t p, uint8_t *dst, uint16_t *n)
     if (!c->cmd_waiting)
         err = NoDpramCmd;
     else {
-        memcpy(dst, c->cmd, c->cmd_len);
+        memcpy(dst, c->dpram + CMD_ADDR, c->cmd_len);
         *n = c->cmd_len;
     }
     END
