@@ -158,7 +158,7 @@ static short check(uint8_t b, uint8_t port, int needs_user_mode)
     if ((err = check(b, port, needs_user_mode)) == 0) { Card *c = &cards[b]; (void)c;
 #define END } pthread_mutex_unlock(&mx); return err;
 
-/* ---- J1 discovery ---- */
+/* ---- discovery ---- */
 
 uint16_t CM100_GetDllVersion(void) { return 0x0100; }
 
@@ -213,7 +213,7 @@ short CM100_GetCardPortNum(uint8_t b, uint8_t *n)
     return 0;
 }
 
-/* ---- J2 open and close ---- */
+/* ---- open and close ---- */
 
 short CM100_ActiveBoard(uint8_t b)
 {
@@ -246,7 +246,7 @@ short CM100_BoardIsActive(uint8_t b)
     return on;
 }
 
-/* ---- J3-J7 the CAN port ---- */
+/* ---- the CAN port ---- */
 
 static uint32_t clock_of(const Card *c) { return (uint32_t)(now_ms() - c->clock_base); }
 
@@ -467,7 +467,7 @@ short CM100_CheckCyclicTxRestMsg(uint8_t b, uint8_t p, uint8_t h, uint32_t *rest
     return cyclic(b, p, h, CYC_REST, rest);
 }
 
-/* ---- J8 DPRAM access ---- */
+/* ---- DPRAM access ---- */
 
 /* An access past the end of the memory, or a dword off a multiple of four: nothing is done. */
 static short span(uint32_t addr, uint32_t n, int dword)
@@ -547,7 +547,7 @@ short CM100_DPRAMMemset(uint8_t b, uint8_t p, uint16_t a, uint8_t d, uint16_t n)
     END
 }
 
-/* ---- J9 DPRAM commands: the card's user program echoes each command it is sent ---- */
+/* ---- DPRAM commands: the card's user program echoes each command it is sent ---- */
 
 short CM100_SendCmd(uint8_t b, uint8_t p, const uint8_t *src, uint16_t n)
 {
@@ -590,13 +590,13 @@ short CM100_DPRAMInttToCM100(uint8_t b, uint8_t p, uint8_t data)
     END
 }
 
-/* ---- J10 user interrupt ---- */
+/* ---- user interrupt ---- */
 
 short CM100_InstallUserISR(uint8_t b, UserISR isr) { BEGIN(b, 0, 0) c->isr = isr; END }
 short CM100_RemoveUserISR(uint8_t b) { BEGIN(b, 0, 0) c->isr = NULL; END }
 short CM100_ReadUserInttType(uint8_t b, uint8_t *type) { BEGIN(b, 0, 0) *type = c->intt_type; END }
 
-/* ---- J11 user program ---- */
+/* ---- user program ---- */
 
 short CM100_Check186Mode(uint8_t b, uint8_t *mode) { BEGIN(b, 0, 0) *mode = (uint8_t)c->user_mode; END }
 short CM100_EndUserProgram(uint8_t b, uint8_t p) { BEGIN(b, p, 0) c->user_mode = 0; END }

@@ -1,4 +1,4 @@
-// The jobs of both libraries, through the stand-in for the driver and the cards (stubs/).
+// Tests of both libraries, through the stand-in for the driver and the cards (stubs/).
 // PISOCM100Net.Tests compiles this file with CM100_32 to run it against the 32-bit library.
 #if CM100_32
 using CM100 = PISOCM100_Net.CM100;
@@ -81,7 +81,7 @@ public class CM100Tests : IDisposable
         Assert.True(done());
     }
 
-    // ---- the jobs ----
+    // ---- what a caller does ----
 
     [Fact]
     public void Discovery_CountsBoardsByType_MapsPositions_ReadsBoards()
