@@ -56,8 +56,8 @@ namespace PISOCM100_x64
 		/// </summary>
 		private const short CM100_SoftBufferIsFull = 22;
 		/// <summary>
-		/// Returned by CM100_IsTxTimeout, and per the comments here by calls that wait on the card,
-		/// when the wait runs out. The outgoing frame may still be pending on the bus.
+		/// Returned by CM100_IsTxTimeout, and by calls that wait on the card, when the wait runs
+		/// out. The outgoing frame may still be pending on the bus.
 		/// </summary>
 		private const short CM100_TimeOut = 23;
 		/// <summary>
@@ -77,8 +77,8 @@ namespace PISOCM100_x64
 		/// </summary>
 		private const short CM100_NoDpramCmd = 26;
 		/// <summary>
-		/// Returned when a call needs a mode the card is not in. Per the comments here, only a
-		/// fixed set of calls is allowed in 186 mode, and CM100_Check186Mode reports which mode is
+		/// Returned when a call needs a mode the card is not in. Only the calls listed at
+		/// CM100_Check186Mode are allowed in 186 mode, and CM100_Check186Mode reports which mode is
 		/// running. CM100_DPRAMInttToCM100 is documented to return 20 in 186 mode, and that value
 		/// has no named constant in this class.
 		/// </summary>
@@ -241,11 +241,7 @@ namespace PISOCM100_x64
 		public static extern short CM100_Reset(byte BoardNo,byte Port);
 
         /// <summary>
-        /// Sets up the CAN module for the given port and accepts only port 0. The comment above
-        /// this import describes CM100_Init, while CM100_Reset directly above it takes the same
-        /// BoardNo and Port pair. CM100_ConfigWithoutStruct resets the card itself, so it downloads
-        /// its parameters and resets even when the new values match the old ones. Calling it in a
-        /// loop therefore resets the card every time.
+        /// Sets up the CAN module for the given port and accepts only port 0.
         /// </summary>
         [DllImport("CM100x64.dll", EntryPoint="CM100_Init")]
 		public static extern short CM100_Init(byte BoardNo,byte Port);
